@@ -75,7 +75,7 @@ namespace VelraTro.Security.Hardware.LorviTix
 						socketContext.Socket = context.Socket;
 						socketContext.DeviceId = context.DeviceId;
 						socketContext.ServiceProvider = scope.ServiceProvider;
-						var capPublisher = scope.ServiceProvider.GetService<CAP.ICapPublisher>();
+						var capPublisher = scope.ServiceProvider.GetService<DotNetCore.CAP.ICapPublisher>();
 #pragma warning disable CS0618 // 类型或成员已过时
 						var deviceModel = await scope.ServiceProvider.GetService<IDeviceHandle>().GetDeviceModelAsync(socketContext.DeviceId);
 #pragma warning restore CS0618 // 类型或成员已过时

@@ -3,7 +3,7 @@ using System.Net.Http;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
-using VelraTro.CAP;
+using DotNetCore.CAP;
 using VelraTro.Security;
 using VelraTro.Security.Hardware.LorviTix.Abstractions;
 using VelraTro.Security.Hardware.LorviTix.Request;

@@ -1,5 +1,4 @@
 using DotNetCore.CAP;
-using VelraTro.CAP;
 using VelraTro.Security.Hardware.LorviTix.Abstractions;
 using VelraTro.Security.Hardware.LorviTix.Request;
 using VelraTro.Security.Hardware.LorviTix.Response;
@@ -111,7 +110,7 @@ namespace VelraTro.Security.Hardware.LorviTix
             // string.Format with no placeholder in the format string ignores the "LorviTix" argument,
             // so the topic name is always "PushChangeTowerDriversBy". The publish result is not
             // checked; this method returns true unless publishing throws.
-            await _provider.GetService<VelraTro.CAP.ICapPublisher>().PublishAsync(string.Format("PushChangeTowerDriversBy", "LorviTix"), channel, null, cancellationToken);
+            await _provider.GetService<ICapPublisher>().PublishAsync(string.Format("PushChangeTowerDriversBy", "LorviTix"), channel, cancellationToken: cancellationToken);
             return true;
         }
 

@@ -1,4 +1,4 @@
-using VelraTro.CAP;
+using DotNetCore.CAP;
 using VelraTro.Security.Hardware.LorviTix.Request;
 using VelraTro.Security.Hardware.LorviTix.Response;
 using VelraTro.Security.Model;
@@ -50,7 +50,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
             bool isValid = request.Type == 1 ? await VerifyAsync(request) : false;
             if (isValid)
             {
-                Result<LoginDataCraneResponse> result = await ExecuteAsync<LoginDataCraneRequest, Result<LoginDataCraneResponse>>("Get", DeviceType.Crane, request, cancellationToken);
+                Result<LoginDataCraneResponse> result = await ExecuteAsync<LoginDataCraneRequest, Result<LoginDataCraneResponse>>("Get", DeviceType.Tower, request, cancellationToken);
                 result.Command = command;
                 return new JsonResult(result);
             }
@@ -131,7 +131,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
             bool isValid = request.Type == 2 ? await VerifyAsync(request) : false;
             if (isValid)
             {
-                Result<LoginDataElevatorResponse> result = await ExecuteAsync<LoginDataElevatorRequest, Result<LoginDataElevatorResponse>>("Get", DeviceType.Elevator, request, cancellationToken);
+                Result<LoginDataElevatorResponse> result = await ExecuteAsync<LoginDataElevatorRequest, Result<LoginDataElevatorResponse>>("Get", DeviceType.Lifter, request, cancellationToken);
                 result.Command = command;
                 return new JsonResult(result);
             }

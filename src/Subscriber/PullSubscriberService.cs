@@ -1,5 +1,4 @@
 using DotNetCore.CAP;
-using VelraTro.CAP;
 using VelraTro.Model;
 using VelraTro.Security.Hardware.LorviTix.Request;
 using VelraTro.Security.Hardware.LorviTix.Response;
@@ -92,7 +91,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
                         Model = @"DY-GZM",
                         ProjectId = request.ProjectId,
                         DateTime = item.DateTime,
-                    }, null, cancellationToken);
+                    }, cancellationToken: cancellationToken);
                 }
             }
         }
@@ -183,7 +182,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
                         ProjectId = request.ProjectId,
                         Channel = item.Code,
                         LatestTime = request.LatestTime,
-                    }, null, cancellationToken);
+                    }, cancellationToken: cancellationToken);
 
                     // The sensor list also carries a current value, so that snapshot is published
                     // for writing alongside the queued history pull.
@@ -204,7 +203,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
                         Model = @"DY-GZM",
                         ProjectId = request.ProjectId,
                         DateTime = item.DateTime,
-                    }, null, cancellationToken);
+                    }, cancellationToken: cancellationToken);
                 }
             }
         }
@@ -264,13 +263,13 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
         {
             // Uses the named client from the factory, so the handler settings registered under
             // that name apply.
-            using (var http = this._httpClientFactory.CreateClient(Const.CONFIG_HTTP_NAME))
+            using (var http = this._httpClientFactory.CreateClient(Constant.CONFIG_HTTP_NAME))
             {
                 StringContent content = null;
                 // Any action that matches no case is posted with no body.
                 switch (action)
                 {
-                    case Const.LORVITIX_SENSORTYPE:
+                    case Constant.LORVITIX_SENSORTYPE:
                         {
                             content = new StringContent(JsonConvert.SerializeObject(new
                             {
@@ -281,7 +280,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
                         }
                         break;
 
-                    case Const.LORVITIX_TABLET:
+                    case Constant.LORVITIX_TABLET:
                         {
                             content = new StringContent(JsonConvert.SerializeObject(new
                             {
@@ -292,7 +291,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
                         }
                         break;
 
-                    case Const.LORVITIX_SENSOR: // 模板列表
+                    case Constant.LORVITIX_SENSOR: // 模板列表
                         {
                             // The request is cast with "as", so callers must pass a
                             // HighFormworkSensorRequest for this action.
@@ -308,7 +307,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
                         }
                         break;
 
-                    case Const.LORVITIX_SENSORTDATA: // 单个传感器
+                    case Constant.LORVITIX_SENSORTDATA: // 单个传感器
                         {
                             // The request is cast with "as", so callers must pass a
                             // HighFormworkSingleSensorRequest for this action.

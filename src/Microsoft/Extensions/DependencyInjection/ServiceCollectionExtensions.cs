@@ -99,5 +99,38 @@ namespace Microsoft.Extensions.DependencyInjection
             HttpStatusCode.ServiceUnavailable,
             HttpStatusCode.GatewayTimeout
         };
+
+        /// <summary>
+        /// Registers the plug-in's subscribers, hardware services, socket context, serializer, binder
+        /// factory and named HTTP clients. The subscribers are singletons, so the type and tablet
+        /// lists of the pull subscriber are kept between pulls.
+        /// </summary>
+        public static IServiceCollection AddLorviTix(this IServiceCollection services)
+        {
+            foreach (var type in ThisTypes())
+            {
+                foreach (var dependency in type.GetInterfaces().Where(i => i != typeof(IDependency) && i.Implemented<IDependency>()))
+                {
+                    services.AddSingleton(dependency, type);
+                }
+            }
+
+            foreach (var type in ThisAssembly.ExportedTypes.Where(t => t.IsClass && !t.IsAbstract && HardwareServiceType.IsAssignableFrom(t)))
+            {
+                services.AddTransient(HardwareServiceType, type);
+            }
+
+            services.AddScoped<IWebSocketContext, WebSocketContext>();
+            services.AddSingleton<VelraTro.Security.Hardware.LorviTix.Abstractions.IContentSerializer, ContentSerializer>();
+            services.AddSingleton<VelraTro.Security.Hardware.LorviTix.Abstractions.IModelBinderFactory, VelraTro.Security.Hardware.LorviTix.ModelBinderFactory>();
+
+            var retryPolicy = HttpPolicyExtensions.HandleTransientHttpError()
+                .OrResult(response => httpStatusCodesWorthRetrying.Contains(response.StatusCode))
+                .WaitAndRetryAsync(3, retryAttempt => TimeSpan.FromSeconds(retryAttempt));
+            services.AddHttpClient("Image").AddPolicyHandler(retryPolicy);
+            services.AddHttpClient(Constant.CONFIG_HTTP_NAME).AddPolicyHandler(retryPolicy);
+
+            return services;
+        }
     }
 }
