@@ -36,15 +36,15 @@ namespace VelraTro.Security.Hardware.LorviTix
         /// Status 0 with login data when the hoist channel is known, otherwise status 1 with no
         /// data.
         /// </summary>
-        public async Task<Result<LoginDataCraneResponse>> GetAsync(LoginDataCraneRequest request, CancellationToken cancellationToken = default)
+        public async Task<Result<LoginDataElevatorResponse>> GetAsync(LoginDataElevatorRequest request, CancellationToken cancellationToken = default)
         {
             var info = await _handle.GetAsync(request.HxzId, cancellationToken);
             if (info.HasVal())
             {
-                return new Result<LoginDataCraneResponse>
+                return new Result<LoginDataElevatorResponse>
                 {
                     Status = 0,
-                    Data = new LoginDataCraneResponse
+                    Data = new LoginDataElevatorResponse
                     {
                         HxzFactory = request.HxzFactory,
                         HxzId = info.Channel,
@@ -58,7 +58,7 @@ namespace VelraTro.Security.Hardware.LorviTix
                     }
                 };
             }
-            return new Result<LoginDataCraneResponse> { Status = 1 };
+            return new Result<LoginDataElevatorResponse> { Status = 1 };
         }
 
         public Task<bool> SetAsync(BaseDataElevatorRequest request, CancellationToken cancellationToken = default)

@@ -1,0 +1,40 @@
+// Stands in for the VelraTro host program: MVC with Newtonsoft.Json and the plug-in as application
+// part, CAP on PostgreSQL with an in-memory queue for the broker, in-memory device handles, and two
+// endpoints for the platform's own actions.
+using System;
+using System.IO;
+using DotNetCore.CAP;
+using LorviTix.Host;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Serialization;
+using VelraTro.Security;
+using VelraTro.Security.Hardware.LorviTix;
+
+var builder = WebApplication.CreateBuilder(args);
+
+builder.Services.AddSingleton(DeviceData.Load(Path.Combine(AppContext.BaseDirectory, builder.Configuration["DataFile"])));
+builder.Services.AddSingleton<ITowerHandle, TowerHandle>();
+builder.Services.AddSingleton<ILifterHandle, LifterHandle>();
+builder.Services.AddSingleton<IHighFormworkHandle, HighFormworkHandle>();
+builder.Services.AddSingleton<IDeviceHandle, DeviceHandle>();
+
+builder.Services.AddControllers().AddNewtonsoftJson(options => options.SerializerSettings.ContractResolver = new DefaultContractResolver()).AddApplicationPart(typeof(TowerService).Assembly);
+builder.Services.AddCap(options =>
+{
+    options.UsePostgreSql(builder.Configuration.GetConnectionString("Cap"));
+    options.UseInMemoryQueue();
+});
+builder.Services.AddLorviTix();
+
+var app = builder.Build();
+
+app.UseLorviTix();
+app.MapControllers();
+app.MapGet("/avatars/{name}", (string name) => Results.File(Path.Combine(AppContext.BaseDirectory, "avatar.png"), "image/png"));
+
+app.Run();
+
+public partial class Program { }
