@@ -108,9 +108,8 @@ namespace VelraTro.Security.Hardware.LorviTix
         public override async Task<bool> NotificationUpdateAsync(string channel, CancellationToken cancellationToken = default)
         {
             var capPublisher = _provider.GetService<ICapPublisher>();
-            // The format string has no placeholder, so the topic name is always exactly
-            // "PushChangeLifterDriversBy".
-            await capPublisher.PublishAsync(string.Format("PushChangeLifterDriversBy", "LorviTix"), channel, cancellationToken: cancellationToken);
+            // The topic name is "PushChangeLifterDriversByLorviTix".
+            await capPublisher.PublishAsync(string.Format("PushChangeLifterDriversBy{0}", "LorviTix"), channel, cancellationToken: cancellationToken);
             return true;
         }
 

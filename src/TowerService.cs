@@ -107,10 +107,9 @@ namespace VelraTro.Security.Hardware.LorviTix
 
         public override async Task<bool> NotificationUpdateAsync(string channel, CancellationToken cancellationToken = default)
         {
-            // string.Format with no placeholder in the format string ignores the "LorviTix" argument,
-            // so the topic name is always "PushChangeTowerDriversBy". The publish result is not
+            // The topic name is "PushChangeTowerDriversByLorviTix". The publish result is not
             // checked; this method returns true unless publishing throws.
-            await _provider.GetService<ICapPublisher>().PublishAsync(string.Format("PushChangeTowerDriversBy", "LorviTix"), channel, cancellationToken: cancellationToken);
+            await _provider.GetService<ICapPublisher>().PublishAsync(string.Format("PushChangeTowerDriversBy{0}", "LorviTix"), channel, cancellationToken: cancellationToken);
             return true;
         }
 

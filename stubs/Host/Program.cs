@@ -1,6 +1,7 @@
 // Stands in for the VelraTro host program: MVC with Newtonsoft.Json and the plug-in as application
 // part, CAP on PostgreSQL with an in-memory queue for the broker, in-memory device handles, and two
-// endpoints for the platform's own actions.
+// endpoints for the platform's own actions: removing a driver from a channel and pulling a
+// high-formwork project.
 using System;
 using System.IO;
 using DotNetCore.CAP;
@@ -34,6 +35,21 @@ var app = builder.Build();
 app.UseLorviTix();
 app.MapControllers();
 app.MapGet("/avatars/{name}", (string name) => Results.File(Path.Combine(AppContext.BaseDirectory, "avatar.png"), "image/png"));
+app.MapPost("/platform/drivers/remove", async (string channel, long id, DeviceData data, IDeviceHandle devices, IServiceProvider provider) =>
+{
+#pragma warning disable CS0618 // the host's own device lookup
+    var model = await devices.GetDeviceModelAsync(channel);
+#pragma warning restore CS0618
+    if (model is null) return Results.NotFound();
+    data.RemoveDriver(channel, id);
+    var notified = provider.GetHardwareService(model) switch
+    {
+        TowerServiceBase tower => await tower.NotificationUpdateAsync(channel),
+        LifterServiceBase lifter => await lifter.NotificationUpdateAsync(channel),
+        _ => false,
+    };
+    return Results.Ok(new { channel, id, notified });
+});
 
 app.Run();
 
