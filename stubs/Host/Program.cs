@@ -13,6 +13,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Serialization;
 using VelraTro.Security;
 using VelraTro.Security.Hardware.LorviTix;
+using VelraTro.Security.Model;
 
 var builder = WebApplication.CreateBuilder(args);
 
@@ -49,6 +50,15 @@ app.MapPost("/platform/drivers/remove", async (string channel, long id, DeviceDa
         _ => false,
     };
     return Results.Ok(new { channel, id, notified });
+});
+app.MapPost("/platform/formwork/pull", async (string projectId, DateTime since, IDeviceHandle devices, IServiceProvider provider) =>
+{
+#pragma warning disable CS0618 // the host's own device lookup
+    var model = await devices.GetDeviceModelAsync(projectId);
+#pragma warning restore CS0618
+    if (model is null || provider.GetHardwareService(model) is not HighFormworkServiceBase service) return Results.NotFound();
+    var pulled = await service.PullDataAsync(new PullDataRequest { ProjectId = projectId, LatestTime = since });
+    return Results.Ok(new { projectId, since, pulled });
 });
 
 app.Run();

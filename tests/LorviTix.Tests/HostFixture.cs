@@ -16,12 +16,14 @@ namespace LorviTix.Tests
 {
     /// <summary>
     /// The host stand-in on a TestServer, with CAP on a fresh PostgreSQL database (started by
-    /// stubs/postgres.sh) and the "Image" client served by the host itself.
+    /// stubs/postgres.sh), the "Image" client served by the host itself and the monitoring cloud's
+    /// client served by the cloud replacement.
     /// </summary>
     public class HostFixture : WebApplicationFactory<Program>
     {
         private const string PostgreSql = "Host=127.0.0.1;Port=5432;Username=postgres;Password=postgres;";
         private const string Database = "lorvitix_test";
+        private readonly WebApplicationFactory<MonitorCloud.Program> _cloud = new WebApplicationFactory<MonitorCloud.Program>();
 
         public HostFixture()
         {
@@ -37,7 +39,16 @@ namespace LorviTix.Tests
         {
             builder.UseSetting("ConnectionStrings:Cap", PostgreSql + "Database=" + Database);
             builder.ConfigureTestServices(services =>
-                services.AddHttpClient("Image").ConfigurePrimaryHttpMessageHandler(() => Server.CreateHandler()));
+            {
+                services.AddHttpClient("Image").ConfigurePrimaryHttpMessageHandler(() => Server.CreateHandler());
+                services.AddHttpClient("LorviTix.Monitor").ConfigurePrimaryHttpMessageHandler(() => _cloud.Server.CreateHandler());
+            });
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            _cloud.Dispose();
+            base.Dispose(disposing);
         }
 
         public async Task<JObject> PostAsync(string command, object body)
