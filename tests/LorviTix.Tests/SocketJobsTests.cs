@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using VelraTro.Security.Model;
 using Xunit;
 
 namespace LorviTix.Tests
@@ -96,6 +97,20 @@ namespace LorviTix.Tests
             Assert.Equal(0, (int)persons[1]["Gender"]);
             var avatar = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "avatar.png"));
             Assert.Equal(Convert.ToBase64String(avatar), (string)persons[0]["PersonPicture"]);
+        }
+
+        [Fact]
+        public async Task A_method_with_a_record_binds_it_through_the_serializer_and_answers_its_bool()
+        {
+            using var socket = await ConnectAsync();
+            await RegisterAsync(socket, "T001");
+
+            await SendAsync(socket, new { method = "Set", req_id = 13, @params = new { HxzId = "T-socket", MultiExist1 = true, MultiHxzId1 = "T002" } });
+            var answer = await ReceiveAsync(socket, "Set");
+
+            Assert.Equal((0, "Success", 13), ((int)answer["result"], (string)answer["errMsg"], (int)answer["req_id"]));
+            var threshold = await _host.StoredAsync<TowerAlarmThreshold>(t => t.Channel == "T-socket");
+            Assert.Equal("T002", threshold.Multis.Single().HxzId);
         }
 
         [Fact]
