@@ -93,10 +93,11 @@ namespace VelraTro.Security
             {
                 var type = parameter.ParameterType;
                 if (type == typeof(CancellationToken)) return cancellationToken;
-                if (!IsSimple(Nullable.GetUnderlyingType(type) ?? type))
+                var plainType = Nullable.GetUnderlyingType(type) ?? type;
+                if (!IsSimple(plainType))
                     return GetModelBinderFactory().GetComplexTypeModelBinder(parameter).Bind(serializeValue);
                 if (serializeValue?.TrimStart().StartsWith('{') != true)
-                    return serializeValue is null ? null : Convert.ChangeType(serializeValue, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.InvariantCulture);
+                    return serializeValue is null ? null : Convert.ChangeType(serializeValue, plainType, CultureInfo.InvariantCulture);
                 using var document = JsonDocument.Parse(serializeValue);
                 var property = document.RootElement.EnumerateObject().FirstOrDefault(p => p.Name.Equals(parameter.Name, StringComparison.OrdinalIgnoreCase));
                 return property.Value.ValueKind == JsonValueKind.Undefined
