@@ -105,9 +105,9 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
         public async Task PushChangeDriversByAsync(string channel, CancellationToken cancellationToken = default)
         {
             // The single type argument together with the string argument selects the overload that
-            // takes a string value. If the service returns no value, the result is the default of
-            // IEnumerable<long>, which is null.
-            var driverIds = await ExecuteAsync<IEnumerable<long>>("RemoveDriverIds", channel, default);
+            // takes a string value. If the service returns no value, the result is null, which
+            // stands for no removed drivers.
+            var driverIds = await ExecuteAsync<IEnumerable<long>>("RemoveDriverIds", channel, default) ?? [];
 
             var value = new PushChangePersonsRequest
             {

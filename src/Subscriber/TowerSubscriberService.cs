@@ -122,9 +122,8 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
         [CapSubscribe("PushChangeTowerDriversByLorviTix", false)]
         public async Task PushChangeDriversByAsync(string channel, CancellationToken cancellationToken = default)
         {
-            // A null result from the hardware service makes the Select below throw, and no push is
-            // sent.
-            var driverIds = await ExecuteAsync<IEnumerable<long>>("RemoveDriverIds", channel, cancellationToken);
+            // A null result from the hardware service stands for no removed drivers.
+            var driverIds = await ExecuteAsync<IEnumerable<long>>("RemoveDriverIds", channel, cancellationToken) ?? [];
             var request = new PushChangePersonsRequest()
             {
                 Method = "pushChangePersons",

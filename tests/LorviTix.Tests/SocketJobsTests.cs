@@ -58,6 +58,23 @@ namespace LorviTix.Tests
             Assert.Equal(1, (int)push["params"]["RemovePersons"][0]["PersonType"]);
         }
 
+        [Theory]
+        [InlineData("T777")]
+        [InlineData("L777")]
+        public async Task RegisterDevice_on_a_channel_without_removed_drivers_pushes_an_empty_list(string channel)
+        {
+            lock (_host.Data)
+            {
+                if (channel.StartsWith('T')) _host.Data.Towers.Add(new Tower { Channel = channel });
+                else _host.Data.Lifters.Add(new Lifter { Channel = channel });
+            }
+            using var socket = await ConnectAsync();
+
+            var push = await RegisterAsync(socket, channel);
+
+            Assert.Empty(RemovedIds(push));
+        }
+
         [Fact]
         public async Task GetTimestamp_answers_the_unix_seconds_now()
         {
