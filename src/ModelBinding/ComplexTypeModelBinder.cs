@@ -21,11 +21,12 @@ namespace VelraTro.Security.Hardware.LorviTix.ModelBinding
 
         /// <summary>
         /// The text before the zero is decoded with the given encoding. The remainder is treated as
-        /// Base64 text and decoded to bytes.
+        /// Base64 text and decoded to bytes. Without a zero the whole buffer is text.
         /// </summary>
         public override ValueTuple<string, byte[]> ConvertStream(byte[] buffer, Encoding encoding)
         {
             var index = Array.IndexOf(buffer, (byte)0);
+            if (index < 0) index = buffer.Length;
             var start = encoding.GetString(buffer, 0, index);
             // The separator byte itself is dropped from both parts.
             var end = buffer.Skip(index + 1).ToArray();

@@ -40,6 +40,15 @@ namespace LorviTix.Tests
         }
 
         [Fact]
+        public void Upload_without_a_zero_is_all_text()
+        {
+            var (text, data) = Binder().ConvertStream(Encoding.UTF8.GetBytes("photo.jpg"), Encoding.UTF8);
+
+            Assert.Equal("photo.jpg", text);
+            Assert.Empty(data);
+        }
+
+        [Fact]
         public void Realtime_item_carries_every_slot_with_its_index_and_values()
         {
             var request = new RealtimeDataCraneRequest { HxzId = "T001", RTime = "2026-12-01 08:30:05", MultiOnline3 = true, MultiRange3 = 12.5m, MultiAngle3 = 90m, MultiAlarm3 = AlarmLevel.Alarm };
