@@ -12,14 +12,14 @@ namespace VelraTro.Security.Hardware.LorviTix.Request
         /// 开始时间
         /// </summary>
         [Required]
-        [JsonProperty("stime ")]
+        [JsonProperty("stime")]
         public string StartTime { get; set; }
 
         /// <summary>
         /// 结束时间
         /// </summary>
         [Required]
-        [JsonProperty("etime ")]
+        [JsonProperty("etime")]
         public string EndTime { get; set; }
     }
 }

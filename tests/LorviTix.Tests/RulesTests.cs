@@ -49,6 +49,14 @@ namespace LorviTix.Tests
         }
 
         [Fact]
+        public void Sensor_query_writes_its_time_window_under_the_supplier_keys()
+        {
+            var json = new ContentSerializer().Serialize(new HighFormworkSingleSensorRequest { ProjectId = "P001", Code = "S001", StartTime = "2026-12-01 00:00:00", EndTime = "2026-12-02 00:00:00" });
+
+            Assert.Equal(@"{""code"":""S001"",""stime"":""2026-12-01 00:00:00"",""etime"":""2026-12-02 00:00:00"",""projectid"":""P001""}", json);
+        }
+
+        [Fact]
         public void Realtime_item_carries_every_slot_with_its_index_and_values()
         {
             var request = new RealtimeDataCraneRequest { HxzId = "T001", RTime = "2026-12-01 08:30:05", MultiOnline3 = true, MultiRange3 = 12.5m, MultiAngle3 = 90m, MultiAlarm3 = AlarmLevel.Alarm };
