@@ -48,6 +48,12 @@ namespace VelraTro.Security.Hardware.LorviTix
 				if (result.MessageType.ToString() == "Close") break;
 
 				memoryStream.Write(arraySegment.Array, arraySegment.Offset, result.Count - arraySegment.Offset);
+
+				while (!result.EndOfMessage)
+				{
+					result = await context.Socket.ReceiveAsync(arraySegment, cancellationToken);
+					memoryStream.Write(arraySegment.Array, arraySegment.Offset, result.Count - arraySegment.Offset);
+				}
 				_ = memoryStream.Seek(0, SeekOrigin.Begin);
 				var streamReader = new StreamReader(memoryStream);
 				var content = streamReader.ReadToEnd();
@@ -131,8 +137,6 @@ namespace VelraTro.Security.Hardware.LorviTix
 						}
 					}
 				}
-
-				if (!result.EndOfMessage) break;
 			}
 
 			_ = _list.RemoveAll(item => item.DeviceId == context.DeviceId);

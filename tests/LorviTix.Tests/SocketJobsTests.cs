@@ -88,6 +88,19 @@ namespace LorviTix.Tests
         }
 
         [Fact]
+        public async Task A_message_in_several_frames_is_read_to_its_end()
+        {
+            using var socket = await ConnectAsync();
+            var message = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { method = "getTimestamp", req_id = 14, pad = new string('x', 9000) }));
+
+            await socket.SendAsync(message.AsMemory(0, 100), WebSocketMessageType.Text, false, CancellationToken.None);
+            await socket.SendAsync(message.AsMemory(100), WebSocketMessageType.Text, true, CancellationToken.None);
+            var answer = await ReceiveAsync(socket, "getTimestamp");
+
+            Assert.Equal(14, (int)answer["req_id"]);
+        }
+
+        [Fact]
         public async Task HeartBeat_answers_success()
         {
             using var socket = await ConnectAsync();
