@@ -32,7 +32,14 @@ namespace VelraTro.Security.Hardware.LorviTix
 				ServiceProvider = httpContext.RequestServices,
 			};
 
-			await RecvAsync(context, context.HttpContext.RequestAborted);
+			try
+			{
+				await RecvAsync(context, context.HttpContext.RequestAborted);
+			}
+			finally
+			{
+				_ = _list.RemoveAll(item => item == context);
+			}
 		}
 
 		public static async Task<string> RecvAsync(IWebSocketContext context, CancellationToken cancellationToken = new CancellationToken())
@@ -139,7 +146,7 @@ namespace VelraTro.Security.Hardware.LorviTix
 				}
 			}
 
-			_ = _list.RemoveAll(item => item.DeviceId == context.DeviceId);
+			_ = _list.RemoveAll(item => item == context);
 
 			return message;
 		}

@@ -101,6 +101,23 @@ namespace LorviTix.Tests
         }
 
         [Fact]
+        public async Task A_device_that_registers_again_on_a_new_socket_keeps_it_when_the_old_one_closes()
+        {
+            lock (_host.Data) _host.Data.Towers.Add(new Tower { Channel = "T555" });
+            using var old = await ConnectAsync();
+            await RegisterAsync(old, "T555");
+            using var socket = await ConnectAsync();
+            await RegisterAsync(socket, "T555");
+
+            await old.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
+            await Task.Delay(500);
+            (await _host.CreateClient().PostAsync("/platform/drivers/remove?channel=T555&id=501", null)).EnsureSuccessStatusCode();
+            var push = await ReceiveAsync(socket, "pushChangePersons");
+
+            Assert.Equal(new[] { "501" }, RemovedIds(push));
+        }
+
+        [Fact]
         public async Task HeartBeat_answers_success()
         {
             using var socket = await ConnectAsync();
