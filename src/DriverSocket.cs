@@ -38,7 +38,7 @@ namespace VelraTro.Security.Hardware.LorviTix
 			}
 			finally
 			{
-				_ = _list.RemoveAll(item => item == context);
+				lock (_list) _ = _list.RemoveAll(item => item == context);
 			}
 		}
 
@@ -79,8 +79,11 @@ namespace VelraTro.Security.Hardware.LorviTix
 						if (deviceRequest.HasVal() && deviceRequest.Params.HasVal() && deviceRequest.Params.DeviceId.HasVal())
 							context.DeviceId = deviceRequest.Params.DeviceId;
 
-						_ = _list.RemoveAll(item => item.DeviceId == context.DeviceId);
-						_list.Add(context);
+						lock (_list)
+						{
+							_ = _list.RemoveAll(item => item.DeviceId == context.DeviceId);
+							_list.Add(context);
+						}
 
 						using var scope = context.ServiceProvider.CreateScope();
 						var socketContext = scope.ServiceProvider.GetService<IWebSocketContext>();
@@ -146,7 +149,7 @@ namespace VelraTro.Security.Hardware.LorviTix
 				}
 			}
 
-			_ = _list.RemoveAll(item => item == context);
+			lock (_list) _ = _list.RemoveAll(item => item == context);
 
 			return message;
 		}
@@ -156,7 +159,8 @@ namespace VelraTro.Security.Hardware.LorviTix
 
 		public static Task SendAsync<TRequest>(string channel, TRequest request, CancellationToken cancellationToken = new CancellationToken())
 		{
-			var context = _list.FirstOrDefault(item => item.DeviceId.Equals(channel, StringComparison.OrdinalIgnoreCase));
+			IWebSocketContext context;
+			lock (_list) context = _list.FirstOrDefault(item => string.Equals(item.DeviceId, channel, StringComparison.OrdinalIgnoreCase));
 
 			if (context.HasVal())
 				return SendAsync(context, request, cancellationToken);
