@@ -150,7 +150,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [HttpPost("BaseDataElevator")]
-        public Task<IActionResult> BaseDataCraneAsync(BaseDataElevatorRequest request, CancellationToken cancellationToken = default)
+        public Task<IActionResult> BaseDataElevatorAsync(BaseDataElevatorRequest request, CancellationToken cancellationToken = default)
             => ExecuteAsync<BaseDataElevatorRequest>("ReceiveLifterBase", "BaseDataElevator", request, cancellationToken);
 
         /// <summary>
