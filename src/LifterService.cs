@@ -43,7 +43,7 @@ namespace VelraTro.Security.Hardware.LorviTix
             {
                 return new Result<LoginDataElevatorResponse>
                 {
-                    Status = 0,
+                    Status = Status.Success,
                     Data = new LoginDataElevatorResponse
                     {
                         HxzFactory = request.HxzFactory,
@@ -58,7 +58,7 @@ namespace VelraTro.Security.Hardware.LorviTix
                     }
                 };
             }
-            return new Result<LoginDataElevatorResponse> { Status = 1 };
+            return new Result<LoginDataElevatorResponse> { Status = Status.Fail };
         }
 
         public Task<bool> SetAsync(BaseDataElevatorRequest request, CancellationToken cancellationToken = default)

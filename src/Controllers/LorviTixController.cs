@@ -57,7 +57,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
 
             return new JsonResult(new Result
             {
-                Status = 1,
+                Status = Status.Fail,
                 Command = command,
             });
         }
@@ -138,7 +138,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
 
             return new JsonResult(new Result
             {
-                Status = 1,
+                Status = Status.Fail,
                 Command = command,
             });
         }
@@ -214,7 +214,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
                     ? ExecuteAsync<OperatorRecordRequest>("ReceiveLifterDriverCheckIn", command, request, cancellationToken)
                     : Task.FromResult((IActionResult)new JsonResult(new Result
                     {
-                        Status = 1,
+                        Status = Status.Fail,
                         Command = command,
                     })));
         }
@@ -252,7 +252,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
                     await _capPublisher.PublishAsync($"{name}ByLorviTix", request, cancellationToken: cancellationToken);
                     return new JsonResult(new Result
                     {
-                        Status = 0,
+                        Status = Status.Success,
                         Command = command,
                     });
                 }
@@ -260,7 +260,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
                 {
                     return new JsonResult(new Result
                     {
-                        Status = 1,
+                        Status = Status.Fail,
                         Command = command,
                     });
                 }
@@ -268,7 +268,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
 
             return new JsonResult(new Result
             {
-                Status = 1,
+                Status = Status.Fail,
                 Command = command,
             });
         }
