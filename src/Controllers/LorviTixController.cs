@@ -47,7 +47,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
         {
             string command = "LoginDataCrane";
 
-            bool isValid = request.Type == 1 ? await VerifyAsync(request) : false;
+            bool isValid = request.Type == 1 && await VerifyAsync(request);
             if (isValid)
             {
                 Result<LoginDataCraneResponse> result = await ExecuteAsync<LoginDataCraneRequest, Result<LoginDataCraneResponse>>("Get", DeviceType.Tower, request, cancellationToken);
@@ -128,7 +128,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
         {
             string command = "LoginDataElevator";
 
-            bool isValid = request.Type == 2 ? await VerifyAsync(request) : false;
+            bool isValid = request.Type == 2 && await VerifyAsync(request);
             if (isValid)
             {
                 Result<LoginDataElevatorResponse> result = await ExecuteAsync<LoginDataElevatorRequest, Result<LoginDataElevatorResponse>>("Get", DeviceType.Lifter, request, cancellationToken);
@@ -244,7 +244,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Controllers
         /// <returns></returns>
         private async Task<IActionResult> ExecuteAsync<TRequest>(string name, string command, TRequest request, CancellationToken cancellationToken = default) where TRequest : ILorviTixRequest
         {
-            bool isValid = request.HasVal() ? await VerifyAsync(request) : false;
+            bool isValid = request.HasVal() && await VerifyAsync(request);
             if (isValid)
             {
                 try
