@@ -19,7 +19,7 @@ namespace VelraTro.Security.Hardware.LorviTix
 	{
 		private static readonly List<IWebSocketContext> _list = new List<IWebSocketContext>();
 
-		private static async Task Acceptor(HttpContext httpContext, Func<Task> n)
+		private static async Task Acceptor(HttpContext httpContext, Func<Task> next)
 		{
 			if (!httpContext.WebSockets.IsWebSocketRequest)
 				return;
@@ -52,7 +52,7 @@ namespace VelraTro.Security.Hardware.LorviTix
 				var arraySegment = new ArraySegment<byte>(new byte[8192]);
 				var result = await context.Socket.ReceiveAsync(arraySegment, cancellationToken);
 
-				if (result.MessageType.ToString() == "Close") break;
+				if (result.MessageType == WebSocketMessageType.Close) break;
 
 				memoryStream.Write(arraySegment.Array, arraySegment.Offset, result.Count - arraySegment.Offset);
 
@@ -95,7 +95,7 @@ namespace VelraTro.Security.Hardware.LorviTix
 #pragma warning disable CS0618 // 类型或成员已过时
 						var deviceModel = await scope.ServiceProvider.GetService<IDeviceHandle>().GetDeviceModelAsync(socketContext.DeviceId);
 #pragma warning restore CS0618 // 类型或成员已过时
-						await capPublisher.PublishAsync($"PushChange{deviceModel.DeviceType.ToString()}DriversByLorviTix", socketContext.DeviceId, cancellationToken: cancellationToken);
+						await capPublisher.PublishAsync($"PushChange{deviceModel.DeviceType}DriversByLorviTix", socketContext.DeviceId, cancellationToken: cancellationToken);
 					}
 					else if (request.Method.Equals("getTimestamp", StringComparison.OrdinalIgnoreCase))
 					{
@@ -117,23 +117,23 @@ namespace VelraTro.Security.Hardware.LorviTix
 #pragma warning disable CS0618 // 类型或成员已过时
 						var deviceModel = await scope.ServiceProvider.GetService<IDeviceHandle>().GetDeviceModelAsync(socketContext.DeviceId, cancellationToken);
 #pragma warning restore CS0618 // 类型或成员已过时
-						var result0 = await scope.ServiceProvider.GetHardwareService(deviceModel).ExecuteAsync(request.Method, JsonConvert.SerializeObject(request.Params));
+						var value = await scope.ServiceProvider.GetHardwareService(deviceModel).ExecuteAsync(request.Method, JsonConvert.SerializeObject(request.Params));
 
-						if (result0 is bool b0)
+						if (value is bool success)
 						{
 							await ResponseAsync(context, new DefaultResponse(request.Method)
 							{
 								RequestId = request.RequestId,
-								Result = b0 ? 0 : -1,
-								ErrorMessage = b0 ? "Success" : "Error",
+								Result = success ? 0 : -1,
+								ErrorMessage = success ? "Success" : "Error",
 							}, cancellationToken);
 						}
-						else if (result0.HasVal())
+						else if (value.HasVal())
 						{
 							await ResponseAsync(context, new DefaultResponse<object>(request.Method)
 							{
 								RequestId = request.RequestId,
-								Params = result0
+								Params = value
 							}, cancellationToken);
 						}
 						else
