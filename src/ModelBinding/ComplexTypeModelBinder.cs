@@ -23,7 +23,7 @@ namespace VelraTro.Security.Hardware.LorviTix.ModelBinding
         /// The text before the zero is decoded with the given encoding. The remainder is treated as
         /// Base64 text and decoded to bytes. Without a zero the whole buffer is text.
         /// </summary>
-        public override ValueTuple<string, byte[]> ConvertStream(byte[] buffer, Encoding encoding)
+        public override (string, byte[]) ConvertStream(byte[] buffer, Encoding encoding)
         {
             var index = Array.IndexOf(buffer, (byte)0);
             if (index < 0) index = buffer.Length;
@@ -41,7 +41,7 @@ namespace VelraTro.Security.Hardware.LorviTix.ModelBinding
             {
                 _logger.LogError(ex, ex.Message);
             }
-            return new ValueTuple<string, byte[]>(start, end);
+            return (start, end);
         }
     }
 }
