@@ -1,6 +1,7 @@
 using VelraTro.Security.Model;
 using Microsoft.AspNetCore.Routing;
 using Newtonsoft.Json;
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -47,7 +48,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Request
             // A missing or empty value becomes SqlDateTime.MinValue (1753-01-01) rather than
             // DateTime.MinValue, which keeps Time inside the SQL Server datetime range. A
             // non-empty value that cannot be parsed makes Convert.ToDateTime throw.
-            set => ((BaseTowerItem)this).Time = System.ObjectExtentions.HasVal(value) ? System.Convert.ToDateTime(value) : System.Data.SqlTypes.SqlDateTime.MinValue.Value;
+            set => ((BaseTowerItem)this).Time = value.HasVal() ? System.Convert.ToDateTime(value) : System.Data.SqlTypes.SqlDateTime.MinValue.Value;
         }
 
         #region 防碰撞
@@ -438,7 +439,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Request
 
         #endregion
 
-        #region transfrom
+        #region transform
 
         /// <summary>
         /// Copies the inherited fields through Convert, then rebuilds the anti-collision slots as a
@@ -476,10 +477,10 @@ namespace VelraTro.Security.Hardware.LorviTix.Request
                 multis.Add(new TowerMultiData
                 {
                     Index = i,
-                    Online = includeDic.ContainsKey($"MultiOnline{i}") ? System.ObjectExtentions.ToBoolean(includeDic[$"MultiOnline{i}"]) : false,
-                    Range = includeDic.ContainsKey($"MultiRange{i}") ? System.ObjectExtentions.ToDecimal(includeDic[$"MultiRange{i}"]) : decimal.Zero,
-                    Angle = includeDic.ContainsKey($"MultiAngle{i}") ? System.ObjectExtentions.ToDecimal(includeDic[$"MultiAngle{i}"]) : decimal.Zero,
-                    Alarm = (AlarmLevel)(includeDic.ContainsKey($"MultiAlarm{i}") ? System.ObjectExtentions.ToDecimal(includeDic[$"MultiAlarm{i}"]) : decimal.Zero),
+                    Online = includeDic.ContainsKey($"MultiOnline{i}") ? includeDic[$"MultiOnline{i}"].ToBoolean() : false,
+                    Range = includeDic.ContainsKey($"MultiRange{i}") ? includeDic[$"MultiRange{i}"].ToDecimal() : decimal.Zero,
+                    Angle = includeDic.ContainsKey($"MultiAngle{i}") ? includeDic[$"MultiAngle{i}"].ToDecimal() : decimal.Zero,
+                    Alarm = (AlarmLevel)(includeDic.ContainsKey($"MultiAlarm{i}") ? includeDic[$"MultiAlarm{i}"].ToDecimal() : decimal.Zero),
                 });
             }
             // Replaces anything Convert may have set on Multis.

@@ -1,5 +1,6 @@
 using VelraTro.Security.Model;
 using Newtonsoft.Json;
+using System;
 
 namespace VelraTro.Security.Hardware.LorviTix.Request
 {
@@ -42,7 +43,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Request
             get => ((BaseLifterItem)this).Time.ToString("yyyy-MM-dd HH:mm:ss");
             // An empty value becomes SqlDateTime.MinValue (1753-01-01), which stays storable in
             // SQL Server. A non-empty value that cannot be parsed throws.
-            set => ((BaseLifterItem)this).Time = System.ObjectExtentions.HasVal(value) ? System.Convert.ToDateTime(value) : System.Data.SqlTypes.SqlDateTime.MinValue.Value;
+            set => ((BaseLifterItem)this).Time = value.HasVal() ? System.Convert.ToDateTime(value) : System.Data.SqlTypes.SqlDateTime.MinValue.Value;
         }
     }
 }
