@@ -21,6 +21,6 @@ namespace VelraTro.Security.Hardware.LorviTix
         internal const string LORVITIX_SENSORTYPE = "custom_gzm_sensortype";
         internal const string LORVITIX_TABLET = "custom_gzm_tablet";
         internal const string LORVITIX_SENSOR = "custom_gzm_sensor";
-        internal const string LORVITIX_SENSORTDATA = "custom_gzm_sensordata";
+        internal const string LORVITIX_SENSORDATA = "custom_gzm_sensordata";
     }
 }

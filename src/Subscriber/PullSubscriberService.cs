@@ -69,7 +69,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
                 ProjectId = request.ProjectId,
                 Code = request.Channel,
                 StartTime = request.LatestTime.ToString(@"yyyy-MM-dd HH:mm:ss"),
-                EndTime = System.DateTime.Now.ToString(@"yyyy-MM-dd HH:mm:ss"),
+                EndTime = DateTime.Now.ToString(@"yyyy-MM-dd HH:mm:ss"),
             }, cancellationToken);
             // A null, unsuccessful or empty response publishes nothing and does not throw, so the
             // message still counts as handled.
@@ -307,7 +307,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
                         }
                         break;
 
-                    case Constant.LORVITIX_SENSORTDATA: // 单个传感器
+                    case Constant.LORVITIX_SENSORDATA: // 单个传感器
                         {
                             // The request is cast with "as", so callers must pass a
                             // HighFormworkSingleSensorRequest for this action.
@@ -326,8 +326,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
                 }
                 var url = string.Format(BASE_URL_FORMAT, action);
                 var response = await http.PostAsync(url, content, cancellationToken);
-                var _response = response.Content;
-                var message = await _response.ReadAsStringAsync();
+                var message = await response.Content.ReadAsStringAsync();
 
                 // The body is deserialized without checking the HTTP status. Callers rely on
                 // HasVal and IsSuccessful on the result instead.
