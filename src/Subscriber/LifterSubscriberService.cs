@@ -127,7 +127,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
         {
             // The service's untyped result is converted to bool, and callers treat false as a
             // rejected write.
-            return (await _provider.GetHardwareService(new DeviceModel { DeviceType = DeviceType.Lifter, ProducerCode = "LorviTix" }).ExecuteAsync(dataType, (model), cancellationToken)).ChangeType<bool>();
+            return (await _provider.GetHardwareService(new DeviceModel { DeviceType = DeviceType.Lifter, ProducerCode = "LorviTix" }).ExecuteAsync(dataType, model, cancellationToken)).ChangeType<bool>();
         }
 
         private async Task<TResult> ExecuteAsync<TModel, TResult>(string dataType, TModel model, CancellationToken cancellationToken = default)
