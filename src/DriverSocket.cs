@@ -42,7 +42,7 @@ namespace VelraTro.Security.Hardware.LorviTix
 			}
 		}
 
-		public static async Task<string> RecvAsync(IWebSocketContext context, CancellationToken cancellationToken = new CancellationToken())
+		public static async Task<string> RecvAsync(IWebSocketContext context, CancellationToken cancellationToken = default)
 		{
 			var message = string.Empty;
 
@@ -154,10 +154,10 @@ namespace VelraTro.Security.Hardware.LorviTix
 			return message;
 		}
 
-		public static Task ResponseAsync<TResponse>(IWebSocketContext context, TResponse response, CancellationToken cancellationToken = new CancellationToken())
+		public static Task ResponseAsync<TResponse>(IWebSocketContext context, TResponse response, CancellationToken cancellationToken = default)
 			=> SendAsync(context, JsonConvert.SerializeObject(response), cancellationToken);
 
-		public static Task SendAsync<TRequest>(string channel, TRequest request, CancellationToken cancellationToken = new CancellationToken())
+		public static Task SendAsync<TRequest>(string channel, TRequest request, CancellationToken cancellationToken = default)
 		{
 			IWebSocketContext context;
 			lock (_list) context = _list.FirstOrDefault(item => string.Equals(item.DeviceId, channel, StringComparison.OrdinalIgnoreCase));
@@ -168,7 +168,7 @@ namespace VelraTro.Security.Hardware.LorviTix
 			return Task.CompletedTask;
 		}
 
-		public static Task SendAsync<TRequest>(IWebSocketContext context, TRequest request, CancellationToken cancellationToken = new CancellationToken())
+		public static Task SendAsync<TRequest>(IWebSocketContext context, TRequest request, CancellationToken cancellationToken = default)
 			=> SendAsync(context, JsonConvert.SerializeObject(request), cancellationToken);
 
 		internal static void Map(IApplicationBuilder app)
@@ -177,7 +177,7 @@ namespace VelraTro.Security.Hardware.LorviTix
 			_ = app.Use(Acceptor);
 		}
 
-		private static async Task SendAsync(IWebSocketContext context, string message, CancellationToken cancellationToken = new CancellationToken())
+		private static async Task SendAsync(IWebSocketContext context, string message, CancellationToken cancellationToken = default)
 		{
 			var buffer = Encoding.UTF8.GetBytes(message);
 			var arraySegment = new ArraySegment<byte>(buffer);
