@@ -214,16 +214,16 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
         /// </summary>
         private string GetChannelNo(int channelNo)
         {
-            var num = @"A";
+            var letter = @"A";
 
             switch (channelNo)
             {
-                case 1: num = @"B"; break;
-                case 2: num = @"C"; break;
-                default: num = @"A"; break;
+                case 1: letter = @"B"; break;
+                case 2: letter = @"C"; break;
+                default: letter = @"A"; break;
             }
 
-            return $@"通道{num}";
+            return $@"通道{letter}";
         }
 
         /// <summary>
