@@ -86,7 +86,7 @@ namespace VelraTro.Security.Hardware.LorviTix
                     // Overwrites the avatar on the loaded driver object itself; one failed
                     // download aborts the whole list.
                     driver.Avatar = await ImageBase64StringAsync(driver.Avatar);
-                    persons.Add(ConvertHelper.Convert<Response.Person>(driver));
+                    persons.Add(driver.Convert<Response.Person>());
                 }
             }
 

@@ -74,7 +74,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
         {
             // The request is converted to a plain TowerAlarmLog first, so the stored model carries
             // no app id or secret fields.
-            if (!await ExecuteAsync(ALARM_LOG, ConvertHelper.Convert<TowerAlarmLog>(request), cancellationToken)) throw new FailException("写入塔吊报警数据失败");
+            if (!await ExecuteAsync(ALARM_LOG, request.Convert<TowerAlarmLog>(), cancellationToken)) throw new FailException("写入塔吊报警数据失败");
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
         [CapSubscribe("ReceiveTowerAlarmStatusChangeByLorviTix", false)]
         public async Task ReceiveAlarmStatusChangeAsync(AlarmChangeDataCraneRequest request, CancellationToken cancellationToken = default)
         {
-            if (!await ExecuteAsync(ALARM_STATUS_CHANGE_LOG, ConvertHelper.Convert<TowerAlarmStatusChangeLog>(request), cancellationToken)) throw new FailException("写入塔吊报警状态变更数据失败");
+            if (!await ExecuteAsync(ALARM_STATUS_CHANGE_LOG, request.Convert<TowerAlarmStatusChangeLog>(), cancellationToken)) throw new FailException("写入塔吊报警状态变更数据失败");
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
         [CapSubscribe("ReceiveTowerWorkByLorviTix", false)]
         public async Task ReceiveWorkAsync(WorkDataCraneRequest request, CancellationToken cancellationToken = default)
         {
-            if (!await ExecuteAsync(WORK_LOG, ConvertHelper.Convert<TowerWorkLog>(request), cancellationToken)) throw new FailException("写入塔吊工作循环数据失败");
+            if (!await ExecuteAsync(WORK_LOG, request.Convert<TowerWorkLog>(), cancellationToken)) throw new FailException("写入塔吊工作循环数据失败");
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace VelraTro.Security.Hardware.LorviTix.Subscriber
         [CapSubscribe("ReceiveTowerDriverCheckInByLorviTix", false)]
         public async Task ReceiveDriverCheckInAsync(OperatorRecordRequest item, CancellationToken cancellationToken = default)
         {
-            if (!await ExecuteAsync(DRIVER_CHECK_IN_LOG, ConvertHelper.Convert<TowerDriverCheckInLog>(item), cancellationToken)) throw new FailException("写入塔吊司机打卡数据失败");
+            if (!await ExecuteAsync(DRIVER_CHECK_IN_LOG, item.Convert<TowerDriverCheckInLog>(), cancellationToken)) throw new FailException("写入塔吊司机打卡数据失败");
         }
 
         /// <summary>
